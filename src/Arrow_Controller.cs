@@ -22,6 +22,7 @@ public class Arrow_Controller : MonoBehaviour {
 	// Called on initialization
 	void Start () {
 		age = 0f;
+		intialPos = gameObject.transform.position;
 	}
 	
 	// Called once per frame
@@ -29,10 +30,9 @@ public class Arrow_Controller : MonoBehaviour {
 		age += Time.deltaTime; // Increment the time alive
 		//Move the object if flagged to do so
 		if(moveObject) {
-			// The offset is added to position every frame rather than set, so the object sways
-			// around a drifting centre instead of returning to intialPos.
+			// The object sways around intialPos.
 			Vector3 displacement = new Vector3(Mathf.Sin(age * moveSpeed) * moveFactor, 0, 0);
-			gameObject.transform.position += displacement;
+			gameObject.transform.position = intialPos + displacement;
 		}
 		//Scale the object if flagged to do so
 		if(scaleObject) {

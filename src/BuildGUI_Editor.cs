@@ -53,8 +53,8 @@ public class BuildGUI_Editor : MonoBehaviour {
 		// The last child is skipped; button i matches TurretToBuild value i, so PULL_DEMON is
 		// child 0.
 		for(int i = 0; i < buildGUI.transform.childCount - 1; i++) {
-			// With ANY_DEMON no index matches, so every button in range is disabled.
-			if(i != (int)turretToAllow) {
+			// With ANY_DEMON every button in range stays usable.
+			if(turretToAllow != TurretToBuild.ANY_DEMON && i != (int)turretToAllow) {
 				Transform child = buildGUI.transform.GetChild(i);
 				child.GetComponent<Button>().interactable = false;
 				child.GetComponent<Image>().color = new Color(1, 1, 1, .6f);
@@ -71,7 +71,7 @@ public class BuildGUI_Editor : MonoBehaviour {
 	private void SetCurrentRotation() {
 		// The last two children are skipped; child i matches RotateDirection value i.
 		for(int i = 0; i < firstRotateGUI.transform.childCount - 2; i++) {
-			if(i != (int)rotationToAllow) {
+			if(rotationToAllow != RotateDirection.ANY_DIRECTION && i != (int)rotationToAllow) {
 				Debug.Log(" Not enabled: " + i);
 				Transform child = firstRotateGUI.transform.GetChild(i);
 				child.GetComponent<Button>().interactable = false;

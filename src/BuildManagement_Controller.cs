@@ -201,6 +201,7 @@ public class BuildManagement_Controller : MonoBehaviour {
 		}
 		// Must run before Destroy and before ExitGui, while tile.turret still exists.
 		RemoveTurretIndicator();
+		tile.turret.GetComponent<Demon_Controller>().ClearTargetedTiles();
 		Game_Controller.instance.allDemons.Remove(tile.turret.gameObject);
 		Destroy(tile.turret.gameObject);
 		ExitGui();

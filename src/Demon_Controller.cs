@@ -315,7 +315,7 @@ public class Demon_Controller : MonoBehaviour
 
     }
 
-    public void UpdateReload(float percentage) //How long since the Demon last fired
+    public void UpdateReload(float percentage = 0) //How long since the Demon last fired
     {
         // Fill fraction for the reload bar, e.g. 2 turns since firing with reloadTimer 3 gives
         // 0.67, between red and yellow. A reloadTimer of 0 divides by zero.

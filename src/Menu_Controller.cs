@@ -50,9 +50,8 @@ public class Menu_Controller : MonoBehaviour
             float feather = 0.0f;
             if (fadeDir == -1)
             {
-                // For a fade-in the curve is sampled at fadeSpeed - fill rather than 1 - fill.
-                // With fadeSpeed 1.5, fill 0 samples 1.5 and fill 1 samples 0.5.
-                alpha = Mathf.Lerp(0, 1, curve.Evaluate(fadeSpeed - fill));
+                // For a fade-in the curve is sampled backwards, from 1 down to 0.
+                alpha = Mathf.Lerp(0, 1, curve.Evaluate(1 - fill));
                 feather = fill * 0.5f;
 
                 // The fade-in runs until fill reaches 1.1, which is 10% past the fade length. With
@@ -141,12 +140,14 @@ public class Menu_Controller : MonoBehaviour
         SceneManager.LoadScene(levelNum);
     }
 
-    /// <summary>
-    /// This overload always fades out, whatever fadeOut is set to.
-    /// </summary>
     private IEnumerator LoadLevel(string levelName)
     {
-        float fadeTime = BeginFadeAndGetSpeed(1);
+        float fadeTime = 0;
+
+        if (fadeOut)
+        {
+            fadeTime = BeginFadeAndGetSpeed(1);
+        }
 
         yield return new WaitForSeconds(fadeTime);
 

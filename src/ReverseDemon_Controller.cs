@@ -146,8 +146,8 @@ public class ReverseDemon_Controller : MonoBehaviour {
 				n.beingPushed = true;
 				n.pushAlongPath = true;
 
-				// With a target of zero or less the push goal is left unchanged.
-				if (target > 0) {
+				// With a negative target the push goal is left unchanged.
+				if (target >= 0) {
 					n.pushGoal = n.pathToGoal [target];
 				}
 			} else {

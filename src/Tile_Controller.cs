@@ -422,9 +422,7 @@ public class Tile_Controller : MonoBehaviour {
 			}
 		}
 		foreach (var demon in demonsAffectingTile) {
-			// Only the attract check leaves out firedFrom; spring and base demons are not checked
-			// against it.
-			if (demon.type == Demon_Controller.DemonType.DEMON_SPRING && !demon.reloading) {
+			if (demon.type == Demon_Controller.DemonType.DEMON_SPRING && !demon.reloading && !demon.Equals(firedFrom)) {
 
 				//Fire a spring demon
 				Debug.Log ("Demon: " + demon + " is TRIGGERED");
@@ -433,7 +431,7 @@ public class Tile_Controller : MonoBehaviour {
 		}
 
 		foreach (var demon in demonsAffectingTile) {
-			if (demon.type == Demon_Controller.DemonType.DEMON_BASE && !demon.reloading) {
+			if (demon.type == Demon_Controller.DemonType.DEMON_PUSH && !demon.reloading && !demon.Equals(firedFrom)) {
 
 				Debug.Log ("Demon: " + demon + " is TRIGGERED");
 
