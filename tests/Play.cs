@@ -1,0 +1,52 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine is global state: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Starts scenes and plays them as the example host does.</summary>
+static class Play
+{
+    /// <summary>Scene n of the example's build settings (0 the menu, then the levels).</summary>
+    public static void Scene(int index)
+    {
+        Host.Reset();
+        Scenes.AddAll();
+        SceneManager.LoadScene(index);
+    }
+
+    /// <summary>A level of the test's own, built from its map as the host builds one.</summary>
+    public static void Map(params string[] rows)
+    {
+        Host.Reset();
+        Host.AddScene("Test", () => Scenes.BuildLevel(rows));
+        SceneManager.LoadScene(0);
+    }
+
+    public static Game_Controller Game => Game_Controller.instance;
+
+    public static Tile_Controller Tile(int x, int y) =>
+        GameObject.FindGameObjectsWithTag("Tile").Select(t => t.GetComponent<Tile_Controller>())
+            .First(t => t.transform.position.x == x && t.transform.position.y == y);
+
+    public static void Build(int x, int y, int type, int direction)
+    {
+        Commands.Tap(x, y);
+        Commands.Click("TurretGUI", "setTurretToBuild", type.ToString());
+        Commands.Click("TurretGUI", "OpenFirstRotateGUI");
+        Commands.Click("TurretGUI", "BuildTurret", direction.ToString());
+        Commands.Click("TurretGUI", "ExitGui");
+    }
+
+    /// <summary>The next-turn button, then frames until the turn ends.</summary>
+    public static void Turn()
+    {
+        Commands.Click("GameController", "NextTurn");
+        for (int i = 0; i < 300 && !Game.paused; i++)
+        {
+            Commands.Frames(1);
+        }
+    }
+}
