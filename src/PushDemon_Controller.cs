@@ -45,14 +45,10 @@ public class PushDemon_Controller : Demon_Controller {
 			}
 		}
 
-		for (int i = 0; i < effectiveRange + 1; ++i) {
-			targetTiles [i] = pushThroughTiles [i];
-		}
-
-		// Scanning starts at the last targeted tile; tiles past it are where a pushed neighbor can
-		// travel.
-		currentTile = targetTiles [effectiveRange];
-		for (int i = effectiveRange + 1; i < pushThroughTiles.Length; ++i) {
+		// Scanning starts at the demon's tile, so the push and the targets end before the first
+		// obstacle or the grid edge.
+		currentTile = pushThroughTiles [0];
+		for (int i = 1; i < pushThroughTiles.Length; ++i) {
 			var nextTile = pushThroughTiles [i];
 			// An exit passed on the way is recorded so the push can end in that exit.
 			if (currentTile != null && currentTile.isExit) {
@@ -74,6 +70,10 @@ public class PushDemon_Controller : Demon_Controller {
 		}
 		// Also reached when no block occurs, so the push lands on the farthest tile reached.
 		pushToTile = currentTile;
+
+		for (int i = 0; i < effectiveRange + 1; ++i) {
+			targetTiles [i] = pushThroughTiles [i];
+		}
 	}
 
 	public override void AffectNeighbor(Neighbor_Controller neighbor, Tile_Controller tileToPushTo) {

@@ -15,6 +15,7 @@ static class Play
         Host.Reset();
         Scenes.AddAll();
         SceneManager.LoadScene(index);
+        Commands.Frames(1);
     }
 
     /// <summary>A level of the test's own, built from its map as the host builds one.</summary>
@@ -23,6 +24,7 @@ static class Play
         Host.Reset();
         Host.AddScene("Test", () => Scenes.BuildLevel(rows));
         SceneManager.LoadScene(0);
+        Commands.Frames(1);
     }
 
     public static Game_Controller Game => Game_Controller.instance;
@@ -44,9 +46,24 @@ static class Play
     public static void Turn()
     {
         Commands.Click("GameController", "NextTurn");
-        for (int i = 0; i < 300 && !Game.paused; i++)
+        Until(() => Game.paused);
+    }
+
+    public static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 300 && !done(); i++)
         {
             Commands.Frames(1);
         }
     }
+
+    /// <summary>Row y of the board as show prints it: each tile, then what stands on it.</summary>
+    public static string Row(int y)
+    {
+        string[] rows = Commands.Show().Split('\n');
+        int height = GameObject.FindGameObjectsWithTag("Tile").Max(t => (int)t.transform.position.y) + 1;
+        return rows[height - 1 - y];
+    }
+
+    public static Neighbor_Controller Oldest => Game.neighbors[0];
 }
