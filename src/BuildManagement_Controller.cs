@@ -138,12 +138,14 @@ public class BuildManagement_Controller : MonoBehaviour {
 				}
 			}
 		}
-		// Each GUI is turned on then off, so all four are inactive whatever state they were in.
+		// Each GUI is turned on then off, so all four are inactive whatever state they were in;
+		// the build GUI too, so a later tap that is refused building shows none of it.
 		turretGUI.SetActive(true);
 		rotateGUI.SetActive(true);
 		editGUI.SetActive(true);
 		firstRotateGUI.SetActive(true);
 		turretGUI.SetActive(false);
+		buildGUI.SetActive(false);
 		rotateGUI.SetActive(false);
 		editGUI.SetActive(false);
 		firstRotateGUI.SetActive(false);

@@ -577,9 +577,11 @@ public class Tile_Controller : MonoBehaviour {
 		}
 
 		// The build fails when the cost is equal to or above current health, so health never
-		// reaches zero by building. The spawned demon is destroyed.
+		// reaches zero by building. The spawned demon leaves its tiles and is destroyed.
 		if (cost >= Game_Controller.instance.playerHealth) {
 			BuildManagement_Controller.instance.ExitGui ();
+
+			instant.GetComponent<Demon_Controller> ().ClearTargetedTiles ();
 
 			BuildManagement_Controller.instance.healthFlash.GetComponent<Animator> ().SetTrigger ("LowHealth"); 
 

@@ -160,7 +160,7 @@ public class LevelTests
         Assert.Equal(goal.transform.position, n.transform.position);
         Assert.True(from - 3 < 0 || n.pushGoal == goal);
         Commands.Tap(5, 0);
-        Assert.True(BuildManagement_Controller.instance.editGUI.activeSelf);
+        Assert.True(BuildManagement_Controller.instance.editGUI.activeInHierarchy);
     }
 
     [Fact]
