@@ -80,11 +80,13 @@ public static class Commands
 
     public static GameObject Find(string name) => Object.FindObjectsOfType<Transform>(true).First(t => t.name == name).gameObject;
 
-    /// <summary>What a Button's onClick does: the method on the named object, with a number or an object.</summary>
+    /// <summary>What a Button's onClick does: the method on the named object, with a number or an
+    /// object; then the frame goes on.</summary>
     public static void Click(string name, string method, string arg = null)
     {
         object value = arg == null ? null : int.TryParse(arg, out int i) ? i : float.TryParse(arg, out float f) ? f : Find(arg);
         Find(name).SendMessage(method, value);
+        Frames(1);
     }
 
     static readonly string[] Facings = { "", "up", "", "left", "right", "", "down" };
