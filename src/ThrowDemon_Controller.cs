@@ -27,6 +27,7 @@ public class ThrowDemon_Controller : Demon_Controller {
 		exit = null;
 		Tile_Controller currentTile = tile;
 		// Unlike the push demon, obstacles are kept here, because a throw can pass over them.
+		// Slots past the grid edge are cleared, so a turned demon keeps no tile of its old facing.
 		for (int i = 0; i < pushDistance + 1; ++i) {
 
 
@@ -38,8 +39,6 @@ public class ThrowDemon_Controller : Demon_Controller {
 			}
 			if (currentTile != null) {
 				currentTile = currentTile.neighbors [facing];
-			} else {
-				break;
 			}
 		}
 

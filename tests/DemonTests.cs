@@ -135,6 +135,18 @@ public class DemonTests
     }
 
     [Fact]
+    public void TurnedThrowDemonKeepsNoTileOfItsOldFacing()
+    {
+        Play.Map("......", "S====E", "......");
+        Play.Build(0, 2, 3, Game_Controller.rightIndex);
+        Commands.Tap(0, 2);
+        Commands.Click("TurretGUI", "OpenRotateGUI");
+        Commands.Click("TurretGUI", "rotateTurret", "1");
+        Demon_Controller demon = Play.Tile(0, 2).turret.GetComponent<Demon_Controller>();
+        Assert.Empty(Play.Game.allTiles.Where(t => t.demonsAffectingTile.Contains(demon) && t.transform.position.x > 0));
+    }
+
+    [Fact]
     public void PullDemonArrowsAreFlippedWhileItsRotateGuisAreOpen()
     {
         Play.Scene(1);

@@ -151,15 +151,14 @@ public class LevelTests
     [Fact]
     public void ReverseDemonKnocksANeighborBackAlongItsPathByPushback()
     {
-        Play.Map("S=======E", ".....R...");
+        Play.Map("S=======E", "...R.....");
         Neighbor_Controller n = null;
         PlayUntil(() => (n = Play.Game.neighbors.FirstOrDefault(x => x.pushAlongPath)) != null);
-        int from = n.pathIndex + 1;
-        Tile_Controller goal = n.pathToGoal[System.Math.Max(from - 3, 0)];
+        // Hit on its way to path tile 3, it is sent three tiles back: to the start tile.
+        Assert.Equal(Play.Tile(0, 1), n.pushGoal);
         Play.Until(() => !n.pushAlongPath);
-        Assert.Equal(goal.transform.position, n.transform.position);
-        Assert.True(from - 3 < 0 || n.pushGoal == goal);
-        Commands.Tap(5, 0);
+        Assert.Equal(Play.Tile(0, 1).transform.position, n.transform.position);
+        Commands.Tap(3, 0);
         Assert.True(BuildManagement_Controller.instance.editGUI.activeInHierarchy);
     }
 
