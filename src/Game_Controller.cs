@@ -32,7 +32,6 @@ public class Game_Controller : MonoBehaviour {
 	public bool testTurns = false; // Autoplay: each turn starts when the last one ends
 	public bool renderFloorTiles = true;
 	public int playerHealth = 10;
-	public float soundFadeTime = 1f;
 
 	public GameObject neighborPrefab;
 
@@ -213,12 +212,13 @@ public class Game_Controller : MonoBehaviour {
 		StartCoroutine (FadeIn (theme));
 	}
 
+	// Raises the theme's volume from 0 to 1 over a second
 	IEnumerator FadeIn (AudioSource theme) {
 		theme.mute = false;
 		theme.volume = 0;
 		while (theme.volume < 1) {
 			yield return null;
-			theme.volume = Mathf.Clamp01 (theme.volume + Time.deltaTime / soundFadeTime);
+			theme.volume = Mathf.Clamp01 (theme.volume + Time.deltaTime);
 		}
 	}
 
