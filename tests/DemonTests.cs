@@ -143,7 +143,7 @@ public class DemonTests
         Commands.Click("TurretGUI", "OpenRotateGUI");
         Commands.Click("TurretGUI", "rotateTurret", "1");
         Demon_Controller demon = Play.Tile(0, 2).turret.GetComponent<Demon_Controller>();
-        Assert.Empty(Play.Game.allTiles.Where(t => t.demonsAffectingTile.Contains(demon) && t.transform.position.x > 0));
+        Assert.DoesNotContain(Play.Game.allTiles, t => t.demonsAffectingTile.Contains(demon) && t.transform.position.x > 0);
     }
 
     [Fact]
