@@ -7,14 +7,6 @@ public class DemonTests
 {
     static BuildManagement_Controller Gui => BuildManagement_Controller.instance;
 
-    static Neighbor_Controller PlayUntilLanded()
-    {
-        Neighbor_Controller n = Play.Oldest;
-        Play.Until(() => { if (Play.Game.paused) Commands.Click("GameController", "NextTurn"); return n.beingPushed; });
-        Play.Until(() => !n.beingPushed);
-        return n;
-    }
-
     [Fact]
     public void TapThenBuildSummonsEachKindOnTheTileFacingTheChosenWay()
     {
@@ -55,7 +47,7 @@ public class DemonTests
         Assert.Equal(". . . . . . ", Play.Row(2));
         Assert.Contains("health 3", Commands.Show());
         Play.Turn();
-        PlayUntilLanded();
+        Play.PushOldest();
         Assert.Equal(". . .1. . . ", Play.Row(3));
     }
 
@@ -177,7 +169,7 @@ public class DemonTests
         Commands.Tap(1, 2);
         Commands.Click("TurretGUI", "SellTurret");
         Play.Turn();
-        PlayUntilLanded();
+        Play.PushOldest();
         Assert.Equal(". . .1. . . ", Play.Row(3));
     }
 
@@ -187,7 +179,7 @@ public class DemonTests
         Play.Map("......", "......", "..o...", "S====E", "......");
         Play.Build(2, 0, 3, Game_Controller.upIndex);
         Play.Turn();
-        PlayUntilLanded();
+        Play.PushOldest();
         Assert.Equal(". . .1. . . ", Play.Row(3));
     }
 
@@ -197,7 +189,7 @@ public class DemonTests
         Play.Map("......", "..o...", "......", "S====E", "......");
         Play.Build(2, 0, 3, Game_Controller.upIndex);
         Play.Turn();
-        PlayUntilLanded();
+        Play.PushOldest();
         Assert.Equal(". . .1. . . ", Play.Row(2));
     }
 
@@ -207,7 +199,7 @@ public class DemonTests
         Play.Map("......", "......", "S====E", "......");
         Play.Build(2, 3, 1, Game_Controller.downIndex);
         Play.Turn();
-        PlayUntilLanded();
+        Play.PushOldest();
         Assert.Equal(". . .1. . . ", Play.Row(2));
     }
 

@@ -57,6 +57,19 @@ static class Play
         }
     }
 
+    /// <summary>Turns one after another, until done.</summary>
+    public static void PlayUntil(System.Func<bool> done) =>
+        Until(() => { if (Game.paused) Commands.Click("GameController", "NextTurn"); return done(); });
+
+    /// <summary>Turns and frames until the oldest neighbor has been pushed and has landed.</summary>
+    public static Neighbor_Controller PushOldest()
+    {
+        Neighbor_Controller n = Oldest;
+        PlayUntil(() => n.beingPushed);
+        Until(() => !n.beingPushed);
+        return n;
+    }
+
     /// <summary>Row y of the board as show prints it: each tile, then what stands on it.</summary>
     public static string Row(int y)
     {

@@ -56,22 +56,13 @@ public class TurnTests
 
 public class PushTests
 {
-    /// <summary>Turns and frames until the oldest neighbor has been pushed and has landed.</summary>
-    static Neighbor_Controller PushOldest()
-    {
-        Neighbor_Controller n = Play.Oldest;
-        Play.Until(() => { if (Play.Game.paused) Commands.Click("GameController", "NextTurn"); return n.beingPushed; });
-        Play.Until(() => !n.beingPushed);
-        return n;
-    }
-
     [Fact]
     public void PushDemonShovesANeighborStraightOnToTheEdge()
     {
         Play.Map("......", "......", "S====E", "......");
         Play.Build(2, 0, 2, Game_Controller.upIndex);
         Play.Turn();
-        PushOldest();
+        Play.PushOldest();
         Assert.Equal(". . .1. . . ", Play.Row(3));
     }
 
@@ -80,9 +71,9 @@ public class PushTests
     {
         Play.Map(".o....", "....X.", "S====E", ".^..^.");
         Play.Turn();
-        PushOldest();
+        Play.PushOldest();
         Assert.Equal(". .1. . X . ", Play.Row(2));
-        Play.Until(() => { if (Play.Game.paused) Commands.Click("GameController", "NextTurn"); return Play.Game.score > 0; });
+        Play.PlayUntil(() => Play.Game.score > 0);
         Assert.Equal(". o . . . . ", Play.Row(3));
     }
 
@@ -91,7 +82,7 @@ public class PushTests
     {
         Play.Map("......", ".>..X.", "S====E", "..^...");
         Play.Turn();
-        Neighbor_Controller n = PushOldest();
+        Neighbor_Controller n = Play.PushOldest();
         Assert.Equal(Play.Tile(2, 2), n.pushedFromTile);
         Commands.Frames(1);
         Assert.True(n == null);
@@ -105,16 +96,13 @@ public class PushTests
 
 public class LevelTests
 {
-    static void PlayUntil(System.Func<bool> done) =>
-        Play.Until(() => { if (Play.Game.paused) Commands.Click("GameController", "NextTurn"); return done(); });
-
     [Fact]
     public void NeighborLandingOnAnExitIsGoneAndScoresItsExitScore()
     {
         Play.Scene(1);
         Play.Tile(2, 4).exitScore = 2;
         Play.Build(2, 1, 2, Game_Controller.upIndex);
-        PlayUntil(() => Play.Game.score > 0);
+        Play.PlayUntil(() => Play.Game.score > 0);
         Commands.Frames(1);
         Assert.Contains("score 2", Commands.Show());
         Assert.Equal(". . X . . . . ", Play.Row(4));
@@ -128,7 +116,7 @@ public class LevelTests
     {
         Play.Scene(1);
         Play.Build(2, 1, 2, Game_Controller.upIndex);
-        PlayUntil(() => Play.Game.levelWon);
+        Play.PlayUntil(() => Play.Game.levelWon);
         // The demon reloads for three turns after each push: two of the five neighbors are pushed.
         Assert.Contains("score 2  wave 2 / 2", Commands.Show());
         Assert.Equal(1, PlayerPrefs.GetInt("UnlockLevel"));
@@ -153,7 +141,7 @@ public class LevelTests
     {
         Play.Map("S=======E", "...R.....");
         Neighbor_Controller n = null;
-        PlayUntil(() => (n = Play.Game.neighbors.FirstOrDefault(x => x.pushAlongPath)) != null);
+        Play.PlayUntil(() => (n = Play.Game.neighbors.FirstOrDefault(x => x.pushAlongPath)) != null);
         // Hit on its way to path tile 3, it is sent three tiles back: to the start tile.
         Assert.Equal(Play.Tile(0, 1), n.pushGoal);
         Play.Until(() => !n.pushAlongPath);
