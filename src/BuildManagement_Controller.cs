@@ -116,9 +116,9 @@ public class BuildManagement_Controller : MonoBehaviour {
 	// Disable all other GameObjects besides the root GUI elments for building / rotation 
 	private void DisableAll() {
 		// The pull demon and DEMON_ATTRACT turrets had their arrows turned 180 degrees when
-		// opened, so any still-active rotate GUI is flipped back here.
+		// opened, so a rotate GUI still active for one of them is flipped back here.
 		if(turretType == 1) {
-			if(rotateGUI.activeSelf) {
+			if(rotateGUI.activeSelf && tile != null && tile.turret != null && tile.turret.GetComponent<Demon_Controller>().type == Demon_Controller.DemonType.DEMON_ATTRACT) {
 				Debug.Log("Flipping Back");
 				RotateGUIButtons(rotateGUI);
 			}
@@ -293,8 +293,9 @@ public class BuildManagement_Controller : MonoBehaviour {
 		RemoveTurretIndicator();
 		DisableAll();
 		GUIopen = false;
-		// Stored so GuiRecentlyClosed can ignore the same click that closed the menu.
-		timeGuiClosed = age;
+		// Stored so GuiRecentlyClosed can ignore the same click that closed the menu. Game time,
+		// since age stops while this object is inactive.
+		timeGuiClosed = Time.time;
 		tile = null;
 	}
 
@@ -356,7 +357,7 @@ public class BuildManagement_Controller : MonoBehaviour {
 	public bool GuiRecentlyClosed() {
 		if(GUIopen) {
 			return true;
-		} else if(age - timeGuiClosed < .1f) {
+		} else if(Time.time - timeGuiClosed < .1f) {
 			return true;
 		} else {
 			return false;

@@ -95,8 +95,8 @@ public class Camera_Controller : MonoBehaviour {
                             Vector2 touchZeroPrevPos = touchZero.position - touchZero.deltaPosition;
                             Vector2 deltaMagnitude = touchZero.position - touchZeroPrevPos;
 
-                            //move with finger
-                            cam.transform.position += (Vector3)deltaMagnitude * -Time.deltaTime;
+                            //move with finger: 2 * orthographicSize world units span Screen.height pixels
+                            cam.transform.position += (Vector3)deltaMagnitude * -(2 * cam.orthographicSize / Screen.height);
 
                             //clamp camera position in range
                             ClampCameraPosition();

@@ -13,6 +13,7 @@ public class Tile_MaterialController : MonoBehaviour {
   public Color obstacleColor;
   public Color wallColor;
   private Color oldColor;
+  private Color oldPathIndicatorColor;
   private Color defaultPathIndicatorColor;
   private Renderer rend;
   private Renderer rendFloorShading;
@@ -43,7 +44,10 @@ public class Tile_MaterialController : MonoBehaviour {
     if( gc == null ) {
       // Looked up lazily each frame until found, so start-up order against the game controller
       // does not matter.
-      gc = GameObject.FindGameObjectWithTag( "GameController" ).GetComponent<Game_Controller>();
+      GameObject gcObject = GameObject.FindGameObjectWithTag( "GameController" );
+      if( gcObject != null ) {
+        gc = gcObject.GetComponent<Game_Controller>();
+      }
     }
     defaultColor = Color.white;
     defaultPathIndicatorColor = Color.white;
@@ -124,12 +128,11 @@ public class Tile_MaterialController : MonoBehaviour {
         }
       }
 
-      // This shares oldColor with the floor branch, so toggling renderFloorTiles forces one
-      // material rebuild.
-      if( defaultPathIndicatorColor != oldColor ) {
+      // Tracked apart from oldColor, so the floor is rebuilt if its state changed while hidden.
+      if( defaultPathIndicatorColor != oldPathIndicatorColor ) {
         Material m = new Material( rendFloorShading.sharedMaterial );
         m.shader = Shader.Find( "Sprites/Default" );
-        oldColor = defaultPathIndicatorColor;
+        oldPathIndicatorColor = defaultPathIndicatorColor;
         m.color = defaultPathIndicatorColor;
         rendFloorShading.sharedMaterial = m;
       }

@@ -159,6 +159,12 @@ public class DemonTests
         Commands.Tap(3, 1);
         Commands.Click("TurretGUI", "OpenFirstRotateGUI");
         Assert.Equal(0, firstArrow.eulerAngles.z, 3);
+        Commands.Click("TurretGUI", "ExitGui");
+        Play.Build(5, 1, 1, Game_Controller.upIndex);
+        Commands.Tap(3, 1);
+        Commands.Click("TurretGUI", "OpenRotateGUI");
+        Commands.Click("TurretGUI", "rotateTurret", "6");
+        Assert.Equal(0, arrow.eulerAngles.z, 3);
     }
 
     [Fact]

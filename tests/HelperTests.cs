@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -98,6 +99,26 @@ public class HelperTests
         Assert.Equal(new Color(1f, .5f, .4f, .25f), shading.GetComponent<SpriteRenderer>().sharedMaterial.color);
         Assert.False(Play.Tile(1, 2).transform.GetChild(2).gameObject.activeSelf);
         Assert.False(Play.Tile(1, 1).transform.GetChild(2).gameObject.activeSelf);
+
+        Play.Map("S.E");
+        Play.Turn();
+        Assert.Equal(new Color(1f, .8f, .8f), Floor(1, 0));
+        Play.Game.renderFloorTiles = false;
+        Play.PlayUntil(() => Play.Game.levelWon);
+        Commands.Frames(1);
+        Play.Game.renderFloorTiles = true;
+        Commands.Frames(1);
+        Assert.Equal(Color.white, Floor(1, 0));
+
+        Host.Reset();
+        Host.AddScene("Untagged", () => { Scenes.BuildLevel(new[] { "S.E" }); GameObject.FindGameObjectWithTag("GameController").tag = "Untagged"; });
+        SceneManager.LoadScene(0);
+        Commands.Frames(1);
+        Assert.Equal(new Color(.2f, 1f, .2f), Floor(0, 0));
+        Commands.Find("GameController").tag = "GameController";
+        Play.Game.renderFloorTiles = false;
+        Commands.Frames(1);
+        Assert.False(Play.Tile(0, 0).transform.GetChild(1).gameObject.activeSelf);
     }
 
     [Fact]

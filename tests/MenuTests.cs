@@ -111,6 +111,8 @@ public class MenuTests
         Touch(new Touch { position = new Vector2(510, 500), deltaPosition = new Vector2(10, 0), phase = TouchPhase.Moved });
         Assert.Equal(start, cam.transform.position);
         Touch(new Touch { position = new Vector2(600, 500), deltaPosition = new Vector2(90, 0), phase = TouchPhase.Moved });
+        Assert.Equal(start.x - 90 * 6f / Screen.height, cam.transform.position.x, 3);
+        Touch(new Touch { position = new Vector2(1500, 500), deltaPosition = new Vector2(900, 0), phase = TouchPhase.Moved });
         Camera_Controller controller = cam.GetComponent<Camera_Controller>();
         Assert.Equal(controller.mins.x + 3f * Screen.width / Screen.height, cam.transform.position.x, 3);
         Touch(new Touch { phase = TouchPhase.Ended });
