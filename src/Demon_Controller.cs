@@ -76,7 +76,7 @@ public class Demon_Controller : MonoBehaviour
         Initialize();
     }
 
-    public virtual void Initialize() //Gets run at the Start of the game, and also when the shop sells a new Tile_Controller of this class to you
+    public virtual void Initialize() //Gets run at the Start of the game, and also when the shop sells a new demon of this class to you
     {
         // Starts one past reloadTimer so IsReloading is false and a new demon can fire on its
         // first turn.
@@ -94,7 +94,7 @@ public class Demon_Controller : MonoBehaviour
         transform.GetChild(2).GetComponent<Animator>().SetTrigger("GetSummoned");
     }
 
-    public void UpdateTarget(int faceIndex = -1) //decides which side of the Demon is supposed to be in contact with the Tile_Controller the Demon is on
+    public void UpdateTarget(int faceIndex = -1) //decides which side of the Demon is supposed to be in contact with the tile the Demon is on
     {
         // Old registrations must be removed before facing changes, or the previous tiles would
         // keep listing this demon.
@@ -137,7 +137,7 @@ public class Demon_Controller : MonoBehaviour
         }
     }
 
-    public void ClearTargetedTiles() // removes the Demon from its targeted Tile_Controllers and clears the indicators
+    public void ClearTargetedTiles() // removes the Demon from its targeted tiles and clears the indicators
     {
         foreach (Tile_Controller t in targetTiles)
         {
@@ -156,7 +156,7 @@ public class Demon_Controller : MonoBehaviour
         }
     }
 
-    public void UpdateTargetedTiles() //adds the Demon to each Tile_Controller it targets
+    public void UpdateTargetedTiles() //adds the Demon to each tile it targets
     {
         foreach (Tile_Controller t in targetTiles)
         {
@@ -201,7 +201,7 @@ public class Demon_Controller : MonoBehaviour
         pushToTile.SetIndicator(targetSprite, primary, 1);
     }
 
-    public void RemoveSprites() //when the Demon stops viewing certain Tile_Controllers (activation, push area, etc)
+    public void RemoveSprites() //when the Demon stops viewing certain tiles (activation, push area, etc)
     {
         foreach (Tile_Controller p in pushThroughTiles)
         {
@@ -427,7 +427,7 @@ public class Demon_Controller : MonoBehaviour
         UpdateReload(0);
     }
 
-    public virtual Tile_Controller FindTileToPushTo(Tile_Controller t) //Find what Tile_Controller the neighbor is trying to travel to
+    public virtual Tile_Controller FindTileToPushTo(Tile_Controller t) //Find what tile the neighbor is trying to travel to
     {
         var startIndex = 0;
         Tile_Controller tileToPushTo = pushToTile;
@@ -469,13 +469,13 @@ public class Demon_Controller : MonoBehaviour
         }
         neighbor.demonToTrigger = triggeredDemon;
         neighbor.beingPushed = true;
-        neighbor.numTile_ControllersThisTurn = 0;
+        neighbor.numTilesThisTurn = 0;
         // Pushed neighbors move 2.5 times faster than their default rate.
         neighbor.rate = neighbor.defaultRate * 2.5f;
         if (triggered) //just trigger this one demon from moving so it doesn't do other stuff.
         {
             Debug.Log("triggering, can still move: " + neighbor.AtEndOfTurn());
-            neighbor.numTile_ControllersThisTurn = 0;
+            neighbor.numTilesThisTurn = 0;
             Debug.Log("triggering, can still move after setting target: " + neighbor.AtEndOfTurn());
             triggered = false;
             willTrigger = false;

@@ -73,11 +73,11 @@ public class Game_Controller : MonoBehaviour {
 		// A neighbor can be destroyed by a reverse demon.
 		neighbors.RemoveAll (n => n == null);
 		foreach (Tile_Controller t in allTiles) {
-			t.isNeighbor_ControllerPath = false;
+			t.isNeighborPath = false;
 		}
 		foreach (Neighbor_Controller n in neighbors) {
 			for (int i = n.pathIndex; i < n.pathToGoal.Length; i++) {
-				n.pathToGoal [i].isNeighbor_ControllerPath = true;
+				n.pathToGoal [i].isNeighborPath = true;
 			}
 		}
 
@@ -99,7 +99,7 @@ public class Game_Controller : MonoBehaviour {
 				demon.GetComponent<Demon_Controller> ().UpdateReload (1);
 			}
 			foreach (Neighbor_Controller n in neighbors) {
-				n.numTile_ControllersThisTurn = 0;
+				n.numTilesThisTurn = 0;
 			}
 			foreach (Tile_Controller start in starts) {
 				SendNeighbor (start);
@@ -128,7 +128,7 @@ public class Game_Controller : MonoBehaviour {
 		n.currentTile = start;
 		n.closestTile = start;
 		// Arriving is its walk for this turn.
-		n.numTile_ControllersThisTurn = n.tilesPerTurn;
+		n.numTilesThisTurn = n.tilesPerTurn;
 		start.currentNeighbors.Add (n);
 		start.OffsetNeighbors ();
 		neighbors.Add (n);

@@ -31,7 +31,7 @@ public class Neighbor_Controller : MonoBehaviour {
 	[HideInInspector]
 	public bool pushAlongPath;
 	[HideInInspector]
-	public int numTile_ControllersThisTurn;
+	public int numTilesThisTurn;
 	[HideInInspector]
 	public int pathIndex; // The path tile it stands on or walks to
 	[HideInInspector]
@@ -65,7 +65,7 @@ public class Neighbor_Controller : MonoBehaviour {
 				pathIndex++;
 			}
 			if (MoveTo (pathToGoal [pathIndex])) {
-				numTile_ControllersThisTurn++;
+				numTilesThisTurn++;
 			}
 		}
 
@@ -124,7 +124,7 @@ public class Neighbor_Controller : MonoBehaviour {
 
 	public bool AtEndOfTurn () {
 		// One with no path left stands still.
-		return numTile_ControllersThisTurn >= tilesPerTurn || pathToGoal.Length == 0;
+		return numTilesThisTurn >= tilesPerTurn || pathToGoal.Length == 0;
 	}
 
 	// Heads back along the path to pathToGoal[index], or to the tile given.

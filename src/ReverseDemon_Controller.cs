@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ReverseDemon_Controller : MonoBehaviour {
 
-	private GameObject targetNeighbor_Controller = null;
+	private GameObject targetNeighbor = null;
 
 	public float age;
 
@@ -44,7 +44,7 @@ public class ReverseDemon_Controller : MonoBehaviour {
 		GameObject[] neighbors = GameObject.FindGameObjectsWithTag (neighborTag);
 		float shortestDistance = Mathf.Infinity;
 
-		GameObject chosenNeighbor_Controller = null;
+		GameObject chosenNeighbor = null;
 
 		foreach (GameObject neighbor in neighbors) {
 			// Neighbors already being pushed are skipped so two turrets do not act on one at once.
@@ -56,13 +56,13 @@ public class ReverseDemon_Controller : MonoBehaviour {
 				if (distance < shortestDistance) {
 					if (distance <= range) {
 						shortestDistance = distance;
-						chosenNeighbor_Controller = neighbor;
+						chosenNeighbor = neighbor;
 					}
 				}
 			}
 		}
 
-		targetNeighbor_Controller = chosenNeighbor_Controller;
+		targetNeighbor = chosenNeighbor;
 
 	}
 
@@ -85,23 +85,23 @@ public class ReverseDemon_Controller : MonoBehaviour {
 				Debug.Log("Can Fire");
 			}
 			reloading = false;
-			if (targetNeighbor_Controller != null) {
+			if (targetNeighbor != null) {
 				Fire ();
 			} 
 		}
 
-		if (targetNeighbor_Controller != null) {
+		if (targetNeighbor != null) {
 			// A target that has moved out of range is dropped, which resets the arrow on the next
 			// frame.
-			if (Vector2.Distance (transform.position, targetNeighbor_Controller.transform.position) < range) { 
-				TransformUtil.LookAt2D (rotater, targetNeighbor_Controller.transform.position);
+			if (Vector2.Distance (transform.position, targetNeighbor.transform.position) < range) { 
+				TransformUtil.LookAt2D (rotater, targetNeighbor.transform.position);
 			}
 			else {
-				targetNeighbor_Controller = null;
+				targetNeighbor = null;
 			}
 		}
 		else {
-			if (targetNeighbor_Controller == null) {
+			if (targetNeighbor == null) {
 				rotater.rotation = Quaternion.Euler (0f, 0f, 0f);
 			}
 
@@ -127,7 +127,7 @@ public class ReverseDemon_Controller : MonoBehaviour {
 	}
 
 	void Fire() {
-		Neighbor_Controller n = targetNeighbor_Controller.GetComponent<Neighbor_Controller>();
+		Neighbor_Controller n = targetNeighbor.GetComponent<Neighbor_Controller>();
 		if (!n.beingPushed) {
 			lastFired = age;
 
@@ -151,7 +151,7 @@ public class ReverseDemon_Controller : MonoBehaviour {
 					n.pushGoal = n.pathToGoal [target];
 				}
 			} else {
-				Destroy (targetNeighbor_Controller);
+				Destroy (targetNeighbor);
 			}
 
 		}

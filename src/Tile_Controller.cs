@@ -9,7 +9,7 @@ using System.Linq;
 public class Tile_Controller : MonoBehaviour {
 	public bool isMainPath = false;
 	[HideInInspector]
-	public bool isNeighbor_ControllerPath = false;
+	public bool isNeighborPath = false;
 	public bool isExit = false;
 	public bool isObstacle = false;
 	public bool isWall = false;

@@ -64,7 +64,7 @@ public class Tile_MaterialController : MonoBehaviour {
       // Each state should allow easy color selection or object insertion, while
       // still preserving the ability to make some loop/function creations easier.
       if( tile != null ) {
-        if( tile.isNeighbor_ControllerPath ) {
+        if( tile.isNeighborPath ) {
           defaultColor = neighborPathColor;
         }
         if( tile.isMainPath ) {
@@ -112,7 +112,7 @@ public class Tile_MaterialController : MonoBehaviour {
         rendFloorShading.gameObject.SetActive( false );
       }
       // Neighbour tiles get a faint translucent shade (alpha .25) when the floor is hidden.
-      if( tile.isNeighbor_ControllerPath ) {
+      if( tile.isNeighborPath ) {
         defaultPathIndicatorColor = new Color( 1.0f, .5f, .4f, .25f );
         if( !rendFloorShading.gameObject.activeSelf ) {
           rendFloorShading.gameObject.SetActive( true );
@@ -122,7 +122,7 @@ public class Tile_MaterialController : MonoBehaviour {
       if( tile.isMainPath ) {
         rendFloorShading.gameObject.SetActive( false );
       }
-      if( !tile.isNeighbor_ControllerPath && !tile.isMainPath ) {
+      if( !tile.isNeighborPath && !tile.isMainPath ) {
         if( rendFloorShading.gameObject.activeSelf ) {
           rendFloorShading.gameObject.SetActive( false );
         }
