@@ -90,9 +90,9 @@ public static class Scenes
         controller.tag = "GameController";
         var game = controller.GetComponent<Game_Controller>();
         game.neighborPrefab = neighbor;
-        game.src_tamamanomaeTheme = controller.AddComponent<AudioSource>();
-        game.src_baphometTheme = controller.AddComponent<AudioSource>();
-        game.src_maalikTheme = controller.AddComponent<AudioSource>();
+        game.tamamanomaeTheme = controller.AddComponent<AudioSource>();
+        game.baphometTheme = controller.AddComponent<AudioSource>();
+        game.maalikTheme = controller.AddComponent<AudioSource>();
 
         for (int y = 0; y < height; y++)
         {

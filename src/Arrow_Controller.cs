@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Arrow_Controller : MonoBehaviour {
 	private float age; // The time alive
-	private Vector3 intialPos; // The initial position of this object
+	private Vector3 initialPos; // The initial position of this object
 
 	//Effect Flags
 	public bool scaleObject = false; // Flag to scale a gameObject
@@ -22,7 +22,7 @@ public class Arrow_Controller : MonoBehaviour {
 	// Called on initialization
 	void Start () {
 		age = 0f;
-		intialPos = gameObject.transform.position;
+		initialPos = gameObject.transform.position;
 	}
 	
 	// Called once per frame
@@ -30,9 +30,9 @@ public class Arrow_Controller : MonoBehaviour {
 		age += Time.deltaTime; // Increment the time alive
 		//Move the object if flagged to do so
 		if(moveObject) {
-			// The object sways around intialPos.
+			// The object sways around initialPos.
 			Vector3 displacement = new Vector3(Mathf.Sin(age * moveSpeed) * moveFactor, 0, 0);
-			gameObject.transform.position = intialPos + displacement;
+			gameObject.transform.position = initialPos + displacement;
 		}
 		//Scale the object if flagged to do so
 		if(scaleObject) {

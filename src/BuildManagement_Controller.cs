@@ -186,7 +186,7 @@ public class BuildManagement_Controller : MonoBehaviour {
 	public void SellTurret() {
 		PullDemon_Controller pull = tile.turret.GetComponent<PullDemon_Controller>();
 		PushDemon_Controller push = tile.turret.GetComponent<PushDemon_Controller>();
-		ThrowDemon_Controller throwm = tile.turret.GetComponent<ThrowDemon_Controller>();
+		ThrowDemon_Controller thrower = tile.turret.GetComponent<ThrowDemon_Controller>();
 		if(pull != null) {
 			Game_Controller.instance.AddHealth(pull.sellValue);
 			// Turrets are removed from their type list and allDemons before Destroy, so the lists
@@ -197,8 +197,8 @@ public class BuildManagement_Controller : MonoBehaviour {
 			Game_Controller.instance.AddHealth(push.sellValue);
 			Game_Controller.instance.pushDemons.Remove(tile.turret.gameObject);
 		}
-		if(throwm != null) {
-			Game_Controller.instance.AddHealth(throwm.sellValue);
+		if(thrower != null) {
+			Game_Controller.instance.AddHealth(thrower.sellValue);
 			Game_Controller.instance.throwDemons.Remove(tile.turret.gameObject);
 		}
 		// Must run before Destroy and before ExitGui, while tile.turret still exists.
@@ -305,15 +305,15 @@ public class BuildManagement_Controller : MonoBehaviour {
 			if(tile.turret != null) {
 				PullDemon_Controller pull = tile.turret.GetComponent<PullDemon_Controller>();
 				PushDemon_Controller push = tile.turret.GetComponent<PushDemon_Controller>();
-				ThrowDemon_Controller throwm = tile.turret.GetComponent<ThrowDemon_Controller>();
+				ThrowDemon_Controller thrower = tile.turret.GetComponent<ThrowDemon_Controller>();
 				if(pull != null) {
 					pull.RemoveSprites();
 				}
 				if(push != null) {
 					push.RemoveSprites();
 				}
-				if(throwm != null) {
-					throwm.RemoveSprites();
+				if(thrower != null) {
+					thrower.RemoveSprites();
 				}
 			}
 		}

@@ -263,7 +263,7 @@ public class Demon_Controller : MonoBehaviour
         Debug.Log("Pre-placed turret - finding tile");
         Vector2 pos = gameObject.transform.position;
         float minDistance = float.PositiveInfinity;
-        Tile_Controller minTransform = null;
+        Tile_Controller minTile = null;
 
         foreach (Tile_Controller t in Game_Controller.instance.allTiles)
         {
@@ -272,12 +272,12 @@ public class Demon_Controller : MonoBehaviour
             if (distance < minDistance)
             {
                 minDistance = distance;
-                minTransform = t;
+                minTile = t;
             }
         }
 
-        tile = minTransform;
-        // If allTiles is empty, minTransform stays null and this line throws.
+        tile = minTile;
+        // If allTiles is empty, minTile stays null and this line throws.
         tile.turret = gameObject;
         Game_Controller.instance.allDemons.Add(gameObject);
 

@@ -36,9 +36,9 @@ public class Game_Controller : MonoBehaviour {
 	public GameObject neighborPrefab;
 
 	//Demon themes, muted until a demon of that kind is built
-	public AudioSource src_tamamanomaeTheme;
-	public AudioSource src_baphometTheme;
-	public AudioSource src_maalikTheme;
+	public AudioSource tamamanomaeTheme;
+	public AudioSource baphometTheme;
+	public AudioSource maalikTheme;
 
 	public List<GameObject> allDemons;
 	public List<GameObject> pullDemons;
@@ -63,9 +63,9 @@ public class Game_Controller : MonoBehaviour {
 			maxWavesInLevel = Mathf.Max (maxWavesInLevel, start.wavesForThisTile);
 		}
 		paused = true;
-		src_tamamanomaeTheme.mute = true;
-		src_baphometTheme.mute = true;
-		src_maalikTheme.mute = true;
+		tamamanomaeTheme.mute = true;
+		baphometTheme.mute = true;
+		maalikTheme.mute = true;
 	}
 
 	// Update is called once per frame
@@ -202,12 +202,12 @@ public class Game_Controller : MonoBehaviour {
 	}
 
 	public void FadeInSound (DemonType type) {
-		AudioSource theme = src_tamamanomaeTheme;
+		AudioSource theme = tamamanomaeTheme;
 		if (type == DemonType.PUSH) {
-			theme = src_baphometTheme;
+			theme = baphometTheme;
 		}
 		if (type == DemonType.THROW) {
-			theme = src_maalikTheme;
+			theme = maalikTheme;
 		}
 		StartCoroutine (FadeIn (theme));
 	}

@@ -469,9 +469,9 @@ public class Tile_Controller : MonoBehaviour {
 
 	void SetActivePanelToNeighbor() {
 		Neighbor_Controller n = null;
-		foreach (Neighbor_Controller src_moving in currentNeighbors) {
-			if (src_moving != null) {
-				n = src_moving;
+		foreach (Neighbor_Controller neighbor in currentNeighbors) {
+			if (neighbor != null) {
+				n = neighbor;
 				break;
 			}
 		}
@@ -603,21 +603,21 @@ public class Tile_Controller : MonoBehaviour {
 			switch(BuildManagement_Controller.instance.turretType) {
 			case 1:
 				Game_Controller.instance.pullDemons.Add (instant);
-				if (Game_Controller.instance.src_tamamanomaeTheme.mute) {
+				if (Game_Controller.instance.tamamanomaeTheme.mute) {
 					Game_Controller.instance.FadeInSound (Game_Controller.DemonType.PULL);
 				}
 				break;
 
 			case 2: 
 				Game_Controller.instance.pushDemons.Add (instant);
-				if (Game_Controller.instance.src_baphometTheme.mute) {
+				if (Game_Controller.instance.baphometTheme.mute) {
 					Game_Controller.instance.FadeInSound (Game_Controller.DemonType.PUSH);
 				}
 				break;
 
 			case 3:
 				Game_Controller.instance.throwDemons.Add (instant);
-				if (Game_Controller.instance.src_maalikTheme.mute) {
+				if (Game_Controller.instance.maalikTheme.mute) {
 					Game_Controller.instance.FadeInSound (Game_Controller.DemonType.THROW);
 				}
 				break;

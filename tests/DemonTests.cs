@@ -30,8 +30,8 @@ public class DemonTests
         Assert.Contains("health 10", shown);
         Assert.Equal(3, Play.Game.allDemons.Count);
         Assert.Equal(Play.Tile(4, 1).turret, Play.Game.throwDemons.Single());
-        Assert.False(Play.Game.src_maalikTheme.mute);
-        Assert.Equal(1, Play.Game.src_maalikTheme.volume);
+        Assert.False(Play.Game.maalikTheme.mute);
+        Assert.Equal(1, Play.Game.maalikTheme.volume);
         Assert.Equal("Summon", ActivePanel_Controller.instance.currentAnimator.triggers.Last());
     }
 
