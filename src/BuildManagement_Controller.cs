@@ -96,7 +96,7 @@ public class BuildManagement_Controller : MonoBehaviour {
 	public void UpdateGUIPosition() {
 		// Hidden while the anchors move so the menu is not drawn at the old tile for a frame.
 		turretGUI.SetActive(false);
-		Vector2 tilePosition = (Vector2)(tile.gameObject.transform.position);
+		Vector2 tilePosition = tile.gameObject.transform.position;
 		Vector2 normalized = Camera.main.WorldToViewportPoint(tilePosition);
 		RectTransform myTransform = gameObject.GetComponent<RectTransform>();
 		// Setting min and max to the same viewport point pins the menu to the tile.
@@ -347,7 +347,6 @@ public class BuildManagement_Controller : MonoBehaviour {
 			Vector3 tileScreenPoint = Camera.main.WorldToScreenPoint(tile.gameObject.transform.position);
 			Vector3 debugPointScreen = tileScreenPoint + new Vector3(120f, 0, 0);
 			Vector3 debugPointWorld = Camera.main.ScreenToWorldPoint(debugPointScreen);
-			float sphereScreenSpaceRadius = ((Vector2)debugPointScreen - (Vector2)tileScreenPoint).magnitude;
 			float sphereWorldSpaceRadius = ((Vector2)debugPointWorld - (Vector2)tile.gameObject.transform.position).magnitude;
 			Gizmos.DrawWireSphere(tile.transform.position, sphereWorldSpaceRadius);
 		}

@@ -86,7 +86,6 @@ public class Camera_Controller : MonoBehaviour {
                         startPos = touchZero.position;
                         break;
                     case TouchPhase.Moved: //Move finger
-                        float dis = (touchZero.position - startPos).magnitude;
                         // A 20-pixel dead zone from the touch start keeps taps from being treated
                         // as camera drags.
                         if ((touchZero.position - startPos).magnitude > 20)

@@ -535,7 +535,7 @@ public class Tile_Controller : MonoBehaviour {
 
 		// The offset puts the demon at z = -0.5, in front of the tile.
 		Vector3 pos = new Vector3 (transform.position.x, transform.position.y, 0) + offset;
-		GameObject instant = Instantiate (turretToBuild, pos, transform.rotation) as GameObject;
+		GameObject instant = Instantiate (turretToBuild, pos, transform.rotation);
 
 		int cost = 0;
 
